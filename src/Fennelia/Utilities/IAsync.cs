@@ -1,0 +1,7 @@
+namespace Fennelia.Utilities
+{
+    /// <summary>
+    /// Marks Async and Async&lt;TResult&gt;.
+    /// </summary>
+    public interface IAsync { }
+}
