@@ -165,12 +165,12 @@ public static class IListExtensions
     public static void Swap<T>(this IList<T> list, int aIndex, int bIndex)
     {
         var count = list.Count;
-        if (aIndex < 0 && count <= aIndex)
+        if (aIndex < 0 || count <= aIndex)
         {
             throw new System.ArgumentOutOfRangeException(nameof(aIndex));
         }
      
-        if (bIndex < 0 && count <= bIndex)
+        if (bIndex < 0 || count <= bIndex)
         {
             throw new System.ArgumentOutOfRangeException(nameof(bIndex));
         }
