@@ -78,9 +78,7 @@ namespace Fennelia.Utilities
                // Add this point to the results.
                newPoints.Add( newPos );
 
-               // First-segment samples are skipped, so worldLength covers only the later segments.
-               if ( !isFirst )
-                  worldLength += getDistance( p, newPos );
+               worldLength += getDistance( p, newPos );
 
                p = newPos;
             }
@@ -117,12 +115,12 @@ namespace Fennelia.Utilities
       }
 
       /// <summary>
-      /// Direction of the polyline segment at time. At the last index both points are the same, so
-      /// normalize gets a zero vector.
+      /// Direction of the polyline segment at time. The index stops at the last segment, so time 1
+      /// gives the direction of the last segment.
       /// </summary>
       public static float2 GetDirection(float2[] points, float time)
       {
-         int index = math.clamp( Mathf.FloorToInt( ( points.Length - 1 ) * time ), 0, points.Length - 1 );
+         int index = math.clamp( Mathf.FloorToInt( ( points.Length - 1 ) * time ), 0, points.Length - 2 );
          int nextIndex = math.clamp( index + 1, 0, points.Length - 1 );
 
          float2 p1 = points[index];
@@ -177,8 +175,7 @@ namespace Fennelia.Utilities
                // Add this point to the results.
                newPoints.Add( newPos );
 
-               if ( !isFirst )
-                  worldLength += getDistance( p, newPos );
+               worldLength += getDistance( p, newPos );
 
                p = newPos;
             }
@@ -216,7 +213,7 @@ namespace Fennelia.Utilities
       /// </summary>
       public static float3 GetDirection(float3[] points, float time)
       {
-         int index = math.clamp( Mathf.FloorToInt( ( points.Length - 1 ) * time ), 0, points.Length - 1 );
+         int index = math.clamp( Mathf.FloorToInt( ( points.Length - 1 ) * time ), 0, points.Length - 2 );
          int nextIndex = math.clamp( index + 1, 0, points.Length - 1 );
 
          float3 p1 = points[index];
@@ -271,8 +268,7 @@ namespace Fennelia.Utilities
                // Add this point to the results.
                newPoints.Add( newPos );
 
-               if ( !isFirst )
-                  worldLength += getDistance( p, newPos );
+               worldLength += getDistance( p, newPos );
 
                p = newPos;
             }
@@ -310,7 +306,7 @@ namespace Fennelia.Utilities
       /// </summary>
       public static float4 GetDirection(float4[] points, float time)
       {
-         int index = math.clamp( Mathf.FloorToInt( ( points.Length - 1 ) * time ), 0, points.Length - 1 );
+         int index = math.clamp( Mathf.FloorToInt( ( points.Length - 1 ) * time ), 0, points.Length - 2 );
          int nextIndex = math.clamp( index + 1, 0, points.Length - 1 );
 
          float4 p1 = points[index];
