@@ -28,7 +28,6 @@ public class CacheTests
         public LengthCache(IList<IInvalidationPolicy<string>> keyPolicies = null, IList<IInvalidationPolicy> policies = null)
             : base(keyPolicies, policies)
         {
-            Cache = new SimpleCache<string, int>();
         }
 
         protected override int Create(string key)

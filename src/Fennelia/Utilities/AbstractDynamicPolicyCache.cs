@@ -5,14 +5,13 @@ namespace Fennelia.Utilities
 {
   /// <summary>
   /// Values are created lazily by Create or CreateAsync and kept until a policy invalidates them.
-  /// Cache is never assigned here, so a subclass must set it before Get, Count or Clear are used.
   /// </summary>
   public abstract class AbstractDynamicPolicyCache<TKey, TValue> : IDisposable
   {
     private List<IInvalidationPolicy<TKey>> KeyPolicies { get; set; } = new();
     private List<IInvalidationPolicy> Policies { get; set; } = new();
 
-    protected SimpleCache<TKey, TValue> Cache;
+    protected SimpleCache<TKey, TValue> Cache = new();
 
     public virtual int Count => Cache.Count;
 
