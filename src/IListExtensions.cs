@@ -121,8 +121,9 @@ public static class IListExtensions
 
         for (int i = 0; i < count; i++)
         {
-            // The random struct is copied into each call and is never advanced here, so every draw
-            // picks the same index of a shrinking pool.
+            // TakeRandom draws from a copy of random and leaves it as it was, so each draw first
+            // advances this method's own copy.
+            random.NextInt(0, pool.Count);
             TakeRandom(pool, out var item, random);
             result[i] = item;
             if (pool.Count == 0)

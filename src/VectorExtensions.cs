@@ -38,9 +38,9 @@ public static class VectorExtensions
     /// <returns>A Vector2Int array, all neighbouring Hex-coordinates (out of bounds coordinates possible).</returns>
     public static Vector2Int[] GetNeighbourHexes(this Vector2Int point)
     {
-        // Rows with odd y shift their diagonal neighbours one column right. C# % keeps the sign,
-        // so a negative odd y gives -1 here.
-        int yOffset = point.y % 2;
+        // Rows with odd y shift their diagonal neighbours one column right; & 1 gives 1 for a
+        // negative odd y too.
+        int yOffset = point.y & 1;
         return new[]
         {
             new Vector2Int(point.x + yOffset, point.y + 1),
@@ -84,7 +84,7 @@ public static class VectorExtensions
             };
         }
         int diagY = y > 0 ? 1 : -1;
-        int yOffset = source.y % 2;
+        int yOffset = source.y & 1;
                 
         // Are we pointing in a far diagonal direction
         if (x == 0) {

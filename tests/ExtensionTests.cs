@@ -124,6 +124,26 @@ public class ExtensionTests
     }
 
     [Fact]
+    public void J4_GetRandomOfCountItemsAdvancesItsOwnGenerator()
+    {
+        var trees = new List<string> { "ash", "birch", "cedar", "douglas", "elm" };
+        var random = new MathRandom(99);
+
+        Assert.True(trees.GetRandom(out string[] picks, random, 12));
+        Assert.True(trees.GetRandom(out string[] again, random, 12));
+
+        Assert.Equal(picks, again);
+        Assert.NotEqual(trees.Concat(trees).Concat(trees).Take(12), picks);
+        Assert.Equal(new MathRandom(99).NextInt(1000), random.NextInt(1000));
+        var orders = Enumerable.Range(1, 8).Select(seed =>
+        {
+            trees.GetRandom(out string[] order, new MathRandom((uint)seed), 5);
+            return string.Join(",", order);
+        });
+        Assert.True(orders.Distinct().Count() > 3);
+    }
+
+    [Fact]
     public void J5_ListsBecomeTextAndLogThroughDebug()
     {
         var list = new List<int> { 1, 2 };
@@ -176,6 +196,16 @@ public class ExtensionTests
     {
         Assert.Equal(new[] { V(2, 3), V(1, 3), V(3, 2), V(1, 2), V(2, 1), V(1, 1) }, V(2, 2).GetNeighbourHexes());
         Assert.Equal(new[] { V(3, 4), V(2, 4), V(3, 3), V(1, 3), V(3, 2), V(2, 2) }, V(2, 3).GetNeighbourHexes());
+    }
+
+    [Fact]
+    public void J7_NegativeOddRowsShiftLikePositiveOnes()
+    {
+        var hexes = V(0, -1).GetNeighbourHexes();
+
+        Assert.Equal(new[] { V(1, 0), V(0, 0), V(1, -1), V(-1, -1), V(1, -2), V(0, -2) }, hexes);
+        Assert.All(hexes, hex => Assert.Contains(V(0, -1), hex.GetNeighbourHexes()));
+        Assert.Equal(new[] { V(0, -2), V(1, -2) }, V(0, -1).GetNeighboringHexesTowards(V(0, -4)));
     }
 
     [Fact]
