@@ -60,13 +60,14 @@ public class SplineTests
         Assert.Equal(1f, spline.GetDirection(0.99f).x, 4);
     }
 
+    // Straight paths, whose world lengths and directions are known.
+    private static readonly CatmullRomSpline2D line = new(new[] { new float2(0, 0), new float2(1, 0), new float2(2, 0), new float2(3, 0) }, 10);
+    private static readonly CatmullRomSpline3D twoPoints = new(new[] { new float3(0, 0, 0), new float3(0, 0, 4) }, 10);
+    private static readonly CatmullRomSpline4D fourD = new(new[] { new float4(0, 0, 0, 0), new float4(0, 0, 0, 2) }, 10);
+
     [Fact]
     public void J21_WorldLengthCountsEverySegment()
     {
-        var line = new CatmullRomSpline2D(new[] { new float2(0, 0), new float2(1, 0), new float2(2, 0), new float2(3, 0) }, 10);
-        var twoPoints = new CatmullRomSpline3D(new[] { new float3(0, 0, 0), new float3(0, 0, 4) }, 10);
-        var fourD = new CatmullRomSpline4D(new[] { new float4(0, 0, 0, 0), new float4(0, 0, 0, 2) }, 10);
-
         Assert.Equal(3f, line.worldLength, 4);
         Assert.Equal(4f, twoPoints.worldLength, 4);
         Assert.Equal(2f, fourD.worldLength, 4);
@@ -75,10 +76,6 @@ public class SplineTests
     [Fact]
     public void J21_DirectionAtTimeOneIsThatOfTheLastSegment()
     {
-        var line = new CatmullRomSpline2D(new[] { new float2(0, 0), new float2(1, 0), new float2(2, 0), new float2(3, 0) }, 10);
-        var twoPoints = new CatmullRomSpline3D(new[] { new float3(0, 0, 0), new float3(0, 0, 4) }, 10);
-        var fourD = new CatmullRomSpline4D(new[] { new float4(0, 0, 0, 0), new float4(0, 0, 0, 2) }, 10);
-
         Assert.Equal(new float2(1, 0), line.GetDirection(1f));
         Assert.Equal(new float3(0, 0, 1), twoPoints.GetDirection(1f));
         Assert.Equal(new float4(0, 0, 0, 1), fourD.GetDirection(1f));
