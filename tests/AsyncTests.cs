@@ -86,6 +86,30 @@ public class AsyncTests
     }
 
     [Fact]
+    public void J14_AWaitRacingACompleteOnAnotherThreadStillRuns()
+    {
+        for (var i = 0; i < 20000; i++)
+        {
+            var typed = new Async<int>();
+            var plain = new Async();
+            var calls = 0;
+            using var start = new Barrier(2);
+            var completing = Task.Run(() =>
+            {
+                start.SignalAndWait();
+                typed.Complete(1);
+                plain.Complete();
+            });
+            start.SignalAndWait();
+            typed.Wait(_ => Interlocked.Increment(ref calls));
+            plain.Wait(() => Interlocked.Increment(ref calls));
+            completing.Wait();
+
+            Assert.Equal(2, calls);
+        }
+    }
+
+    [Fact]
     public void J15_GroupsCompleteAfterTheirLastMember()
     {
         var a = new Async();
@@ -232,10 +256,13 @@ public class AsyncTests
     {
         var queue = new AsyncQueue();
         var ran = new List<string>();
-        queue.Enqueue(() => new Async());
+        var running = new Async();
+        var runningDone = queue.Enqueue(() => running);
         var dropped = queue.Enqueue(() => ran.Add("dropped"));
 
         queue.Dispose();
+        running.Complete();
+        Assert.True(runningDone.IsCompleted);
         var next = queue.Enqueue(() => ran.Add("next"));
 
         Assert.True(next.IsCompleted);

@@ -34,6 +34,9 @@ namespace Fennelia.Utilities
         // Stores the callback that will be call upon completion;
         private List<Action<TResult>> _waitCallbacks = new List<Action<TResult>>();
 
+        // Guards the completion marker and the callback list against a Wait and a Complete on two threads;
+        private readonly object _lock = new object();
+
         // The result of the completed operation;
         public TResult Result
         {
@@ -50,24 +53,26 @@ namespace Fennelia.Utilities
         // Marks the operation as completed, setting its result and calling registered callbacks.
         public Async<TResult> Complete(TResult result)
         {
-            // Later calls are ignored, so the first result wins and no callback runs twice.
-            if (IsCompleted) { return this; }
-
-            _result = result;
-            // The flag is set before callbacks run, so a callback that calls Wait is invoked at
-            // once and the list being iterated is not appended to.
-            IsCompleted = true;
-            
-            if (_waitCallbacks != null)
+            List<Action<TResult>> waitCallbacks;
+            lock (_lock)
             {
-                for (var i = 0; i < _waitCallbacks.Count; i++)
-                {
-                    _waitCallbacks[i].Invoke(_result);
-                }
+                // Later calls are ignored, so the first result wins and no callback runs twice.
+                if (IsCompleted) { return this; }
 
-                // The list is dropped after completion. Wait never adds to it again because
+                _result = result;
+                // The flag is set before callbacks run, so a callback that calls Wait is invoked at
+                // once and the list being iterated is not appended to.
+                IsCompleted = true;
+
+                // The list is dropped on completion. Wait never adds to it again because
                 // IsCompleted is already true.
+                waitCallbacks = _waitCallbacks;
                 _waitCallbacks = null;
+            }
+
+            for (var i = 0; i < waitCallbacks.Count; i++)
+            {
+                waitCallbacks[i].Invoke(_result);
             }
 
             return this;
@@ -76,12 +81,15 @@ namespace Fennelia.Utilities
         // Stores the callback and calls it if the Async is already completed; or waits for completion;
         public void Wait(Action<TResult> callback)
         {
-            if (IsCompleted)
+            lock (_lock)
             {
-                callback(_result);
-                return;
+                if (!IsCompleted)
+                {
+                    _waitCallbacks.Add(callback);
+                    return;
+                }
             }
-            _waitCallbacks.Add(callback);
+            callback(_result);
         }
 
         // Allows to define a continuation inmediatly after an operation completion. By using this, chaining operations;

@@ -13,6 +13,7 @@ namespace Fennelia.Utilities {
     public class Async : IAsync {
         private bool _completed;
         private List<Action> _waitCallbacks = new List<Action>();
+        private readonly object _lock = new object(); // a Wait and a Complete may run on two threads
 
         /// <summary>
         /// A null reference or an invalid runtime key does not fail. It yields an already completed
@@ -56,31 +57,35 @@ namespace Fennelia.Utilities {
         /// Calling this again does nothing, so each callback fires at most once.
         /// </summary>
         public void Complete() {
-            if (_completed) {
-                return; //early out if already completed
-            }
-
-            _completed = true;
-            if (_waitCallbacks != null) {
-                for (var i = 0; i < _waitCallbacks.Count; i++) {
-                    _waitCallbacks[i]();
+            List<Action> waitCallbacks;
+            lock (_lock) {
+                if (_completed) {
+                    return; //early out if already completed
                 }
 
-                // The list is released after firing. This is safe because Wait never adds to it
+                _completed = true;
+                // The list is released on completion. This is safe because Wait never adds to it
                 // once _completed is true.
+                waitCallbacks = _waitCallbacks;
                 _waitCallbacks = null;
+            }
+
+            for (var i = 0; i < waitCallbacks.Count; i++) {
+                waitCallbacks[i]();
             }
         }
 
         public void Wait(Action callback) {
             // A callback added after completion, including from inside another callback, runs at
             // once.
-            if (_completed) {
-                callback();
-                return;
+            lock (_lock) {
+                if (!_completed) {
+                    _waitCallbacks.Add(callback);
+                    return;
+                }
             }
 
-            _waitCallbacks.Add(callback);
+            callback();
         }
 
         public Async Then(Action continuation) {

@@ -23,8 +23,9 @@ namespace Fennelia.Utilities
 				{
 					returnAsync.Complete();
 					// The head is removed only after returnAsync's callbacks have run, so anything
-					// they enqueue goes behind it instead of starting at once.
-					_queue.Dequeue();
+					// they enqueue goes behind it instead of starting at once. After Dispose the
+					// queue may already be empty.
+					_queue.TryDequeue(out _);
 					ProcessQueue();
 				}));
 			return returnAsync;
@@ -37,7 +38,7 @@ namespace Fennelia.Utilities
 				function.Invoke().Wait(t =>
 				{
 					returnAsync.Complete(t);
-					_queue.Dequeue();
+					_queue.TryDequeue(out _);
 					ProcessQueue();
 				}));
 			return returnAsync;
@@ -50,7 +51,7 @@ namespace Fennelia.Utilities
 			{
 				action.Invoke();
 				returnAsync.Complete();
-				_queue.Dequeue();
+				_queue.TryDequeue(out _);
 				ProcessQueue();
 			});
 			return returnAsync;
