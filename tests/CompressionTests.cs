@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 using Fennelia.Utilities;
 using Xunit;
@@ -27,9 +28,20 @@ public class CompressionTests
     }
 
     [Fact]
-    public void J10_GzipOfCorruptBytesGivesAnEmptyString()
+    public void J10_BadInputGivesAnEmptyGzipStringOrANullAsyncResult()
     {
         Assert.Equal(string.Empty, new GzipCompressionUtility().Decompress(Encoding.UTF8.GetBytes("not gzip at all")));
+
+        var lz4 = new LZ4CompressionUtility();
+        var (_, error) = ConsoleCapture.Run(() =>
+        {
+            var compressing = lz4.CompressAsync(null);
+            var decompressing = lz4.DecompressAsync(Encoding.UTF8.GetBytes("not lz4 at all"));
+            Assert.True(SpinWait.SpinUntil(() => compressing.IsCompleted && decompressing.IsCompleted, 5000));
+            Assert.Null(compressing.Result);
+            Assert.Null(decompressing.Result);
+        });
+        Assert.NotEmpty(error);
     }
 
     [Fact]

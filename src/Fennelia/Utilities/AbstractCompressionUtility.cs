@@ -1,4 +1,6 @@
+using System;
 using System.Threading.Tasks;
+using UnityEngine;
 
 namespace Fennelia.Utilities
 {
@@ -15,11 +17,13 @@ namespace Fennelia.Utilities
       {
          Async<byte[]> returnAsync = new Async<byte[]>();
 
-         // The caller gets the Async handle back at once. An exception inside the task never
-         // reaches Complete.
+         // The caller gets the Async handle back at once. An exception inside the task is logged,
+         // and the Async completes with null.
          Task.Factory.StartNew(() =>
          {
-            var result = Compress(str);
+            byte[] result = null;
+            try { result = Compress(str); }
+            catch (Exception e) { Debug.LogError(e.Message); }
             returnAsync.Complete(result);
          });
 
@@ -32,7 +36,9 @@ namespace Fennelia.Utilities
 
          Task.Factory.StartNew(() =>
          {
-            var result = Decompress(bytes);
+            string result = null;
+            try { result = Decompress(bytes); }
+            catch (Exception e) { Debug.LogError(e.Message); }
             returnAsync.Complete(result);
          });
 
