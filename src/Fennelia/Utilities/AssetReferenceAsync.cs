@@ -29,10 +29,11 @@ namespace Fennelia.Utilities
             handle.Completed -= HandleOnCompleted;
 
             // A failed load still completes, but with a null result, so waiters must check the
-            // result for null.
+            // result for null. Its handle is released here, since no wrapper takes it over.
             if(handle.Status != AsyncOperationStatus.Succeeded)
             {
                 Debug.LogError($"{handle.DebugName} failed. Will complete async with null value.");
+                Addressables.Release(handle);
                 Complete(null);
                 return;
             }
