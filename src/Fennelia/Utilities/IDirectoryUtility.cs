@@ -20,6 +20,6 @@ namespace Fennelia.Utilities
         Async<bool> Create(string path);
 
         //These are only intended for local use. Use the addressables system for a web-friendly version of this.
-        Async<string[]> GetFiles(string path, string searchPattern = "", SearchOption options = SearchOption.TopDirectoryOnly);
+        Async<string[]> GetFiles(string path, string searchPattern = "*", SearchOption options = SearchOption.TopDirectoryOnly);
     }
 }

@@ -50,10 +50,9 @@ namespace Fennelia.Utilities
         }
 
         /// <summary>
-        /// An empty searchPattern is passed straight to Directory.GetFiles, not replaced by a
-        /// wildcard.
+        /// With no searchPattern given, every file matches.
         /// </summary>
-        public Async<string[]> GetFiles(string path, string searchPattern = "",
+        public Async<string[]> GetFiles(string path, string searchPattern = "*",
             SearchOption options = SearchOption.TopDirectoryOnly)
         {
             if (string.IsNullOrEmpty(path)) { throw new ArgumentNullException(nameof(path)); }
