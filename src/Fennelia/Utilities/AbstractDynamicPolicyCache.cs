@@ -25,12 +25,12 @@ namespace Fennelia.Utilities
       {
         // Per-key policies can clear one key or everything. Policies in the second list can only
         // clear everything.
-        foreach (var owner in keyPolicies)
+        foreach (var keyPolicy in keyPolicies)
         {
-          owner.Invalidate += HandleInvalidate;
-          owner.InvalidateAll += HandleInvalidateAll;
+          keyPolicy.Invalidate += HandleInvalidate;
+          keyPolicy.InvalidateAll += HandleInvalidateAll;
 
-          KeyPolicies.Add(owner);
+          KeyPolicies.Add(keyPolicy);
         }
       }
 
@@ -99,10 +99,10 @@ namespace Fennelia.Utilities
     /// </summary>
     public void Dispose()
     {
-      foreach (var owner in KeyPolicies)
+      foreach (var keyPolicy in KeyPolicies)
       {
-        owner.Invalidate -= HandleInvalidate;
-        owner.InvalidateAll -= HandleInvalidateAll;
+        keyPolicy.Invalidate -= HandleInvalidate;
+        keyPolicy.InvalidateAll -= HandleInvalidateAll;
       }
 
       foreach (var anyKeyPolicy in Policies)

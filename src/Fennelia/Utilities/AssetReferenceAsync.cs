@@ -6,7 +6,7 @@ using UnityEngine.ResourceManagement.AsyncOperations;
 namespace Fennelia.Utilities
 {
     /// <summary>
-    /// Loads and wraps an AssetReferenceT into an AsyncUtility.Async
+    /// Loads and wraps an AssetReferenceT into an Async
     /// </summary>
     internal class AssetReferenceAsync<T> : Async<IRefCountedAsset<T>>
         where T : UnityEngine.Object

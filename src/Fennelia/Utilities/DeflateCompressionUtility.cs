@@ -16,9 +16,9 @@ namespace Fennelia.Utilities
          {
             // The stream must be disposed before reading mso, because dispose flushes the last
             // compressed block.
-            using (var gs = new DeflateStream(mso, CompressionMode.Compress))
+            using (var ds = new DeflateStream(mso, CompressionMode.Compress))
             {
-               CopyTo(msi, gs);
+               CopyTo(msi, ds);
             }
 
             return mso.ToArray();
@@ -30,9 +30,9 @@ namespace Fennelia.Utilities
          using (var msi = new MemoryStream(bytes))
          using (var mso = new MemoryStream())
          {
-            using (var gs = new DeflateStream(msi, CompressionMode.Decompress))
+            using (var ds = new DeflateStream(msi, CompressionMode.Decompress))
             {
-               CopyTo(gs, mso);
+               CopyTo(ds, mso);
             }
 
             return UTF8Encoding.UTF8.GetString(mso.ToArray());
