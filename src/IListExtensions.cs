@@ -144,7 +144,7 @@ public static class IListExtensions
         int count = list.Count;
         for (int i = 0; i < count; i++)
         {
-            stringBuilder.Append($"{list[i].ToString()}");
+            stringBuilder.Append(list[i].ToString());
             if (i < count - 1)
             {
                 stringBuilder.Append(", ");

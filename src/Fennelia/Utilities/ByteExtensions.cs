@@ -19,7 +19,7 @@ namespace Fennelia.Utilities
       // empty array gives no chunks. chunkSize is expected to be positive.
       int length = toSplit.Length;
       // Calculatee the number of chunks needed to split the byte array.
-      int chunksNeeded = Mathf.CeilToInt((float)length / (float)chunkSize);
+      int chunksNeeded = Mathf.CeilToInt((float)length / chunkSize);
 
       // Create a new list to hold the chunks
       List<byte[]> chunkedPackets = new List<byte[]>(chunksNeeded);
